@@ -264,9 +264,9 @@ public class PlayerManager : MonoBehaviour {
 		// putting transformer object to players position
 		Transformer.transform.position = Target.transform.position;
 		Transformer.transform.rotation = Target.transform.rotation;
-		// Only the X rotation is forced to 90 degrees; the Y and Z values come from the rotation's
-		// quaternion components.
-		Transformer.transform.rotation = Quaternion.Euler (new Vector3 (90f, Transformer.transform.rotation.y, Transformer.transform.rotation.z));
+		// Only the X rotation is forced to 90 degrees; the Y and Z angles keep the target's
+		// heading.
+		Transformer.transform.rotation = Quaternion.Euler (new Vector3 (90f, Transformer.transform.rotation.eulerAngles.y, Transformer.transform.rotation.eulerAngles.z));
 		Transformer.SetActive (true);
 		RobotControl.SetActive (false);
 		CarControl.SetActive (false);
@@ -457,6 +457,7 @@ public class PlayerManager : MonoBehaviour {
 
 
 		yield return new WaitForSeconds (2f);
+		Target = players [GlobalGameHandler.playerNo];	// Hand the player back to the chosen robot
 		// IsCar was toggled in RobotTransformation, so here true means the player has just become
 		// a car.
 		if (IsCar) {

@@ -47,15 +47,10 @@ public static class Program {
 	{
 		GameObject target = PlayerManager.Target;
 		EVP.VehicleCameraController camera = player.GetComponent<EVP.VehicleCameraController> ();
-		int colliders = 0;
-		foreach (GameObject[] set in new[] { player.punchColliders, player.leftKickColliders, player.rightKickColliders })
-			foreach (GameObject collider in set)
-				if (collider.GetComponent<BoxCollider> ().enabled)
-					colliders++;
-		Animator animator = target.GetComponent<Animator> ();
+		int colliders = Scene.CollidersOn (player.punchColliders) + Scene.CollidersOn (player.leftKickColliders) + Scene.CollidersOn (player.rightKickColliders);
 		return string.Format (CultureInfo.InvariantCulture,
 			"t={0:F2} target={1}{2} at={3} anim={4} health={5:F2}/{6:F2} coins={7} controls={8} attacks={9} colliders={10} flybuttons={11} hand={12} camera={13}@{14:F2} won={15} lost={16}",
-			Time.time, target.name, target.activeSelf ? "" : "(hidden)", target.transform.position, animator == null ? "-" : animator.state ?? "-",
+			Time.time, target.name, target.activeSelf ? "" : "(hidden)", target.transform.position, target.GetComponent<Animator> ().state ?? "-",
 			player.healthbar.fillAmount, player.healthbar2.fillAmount, player.coinCountText.text,
 			player.CarControl.activeSelf ? "car" : player.RobotControl.activeSelf ? "robot" : "none",
 			YesNo (player.Kick.interactable && player.Punch.interactable && player.jump.interactable), colliders,

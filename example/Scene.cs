@@ -99,6 +99,12 @@ public class Scene {
 		return collider;
 	}
 
+	// How many of the attack colliders are on
+	public static int CollidersOn (GameObject[] colliders)
+	{
+		return Array.FindAll (colliders, c => c.GetComponent<BoxCollider> ().enabled).Length;
+	}
+
 	public void Frame ()
 	{
 		Engine.Frame (FrameTime);

@@ -172,7 +172,7 @@ public class PlayerManagerTests {
 		player.RobotKick (0);
 		scene.Run (1);
 		Assert.Equal ("Kick", robot.GetComponent<Animator> ().state);
-		Assert.Equal (0, On (player.leftKickColliders));
+		Assert.Equal (0, Scene.CollidersOn (player.leftKickColliders));
 
 		player.RobotTransformation ();
 		Assert.Same (player.Transformer.transform.GetChild (0), camera.target);
@@ -192,9 +192,9 @@ public class PlayerManagerTests {
 		player.RobotKick (0);
 		Assert.Equal ("Kick", player.players [0].GetComponent<Animator> ().state);
 		Assert.False (player.Kick.interactable || player.Punch.interactable || player.jump.interactable);
-		AcrossDelay (scene, 0, 0.26f, () => On (player.leftKickColliders) == 5);
+		AcrossDelay (scene, 0, 0.26f, () => Scene.CollidersOn (player.leftKickColliders) == 5);
 		AcrossDelay (scene, 0, 0.8f, () => player.Kick.interactable && player.Punch.interactable && player.jump.interactable);
-		Assert.Equal (0, On (player.leftKickColliders));
+		Assert.Equal (0, Scene.CollidersOn (player.leftKickColliders));
 	}
 
 	[Fact]
@@ -206,8 +206,8 @@ public class PlayerManagerTests {
 		player.RobotKick (1);
 		Assert.False (GlobalGameHandler.isAttackedDoneOnce);
 		Assert.Equal ("Punch", player.players [0].GetComponent<Animator> ().state);
-		AcrossDelay (scene, 0, 0.26f, () => On (player.punchColliders) == 5);
-		AcrossDelay (scene, 0, 0.5f, () => On (player.punchColliders) == 0);
+		AcrossDelay (scene, 0, 0.26f, () => Scene.CollidersOn (player.punchColliders) == 5);
+		AcrossDelay (scene, 0, 0.5f, () => Scene.CollidersOn (player.punchColliders) == 0);
 	}
 
 	[Fact]
@@ -219,11 +219,11 @@ public class PlayerManagerTests {
 		player.RobotKick (2);
 		Assert.False (controller.enabled);
 		Assert.True (PlayerManager.IsJump);
-		Assert.Equal (10, On (player.leftKickColliders) + On (player.rightKickColliders));
+		Assert.Equal (10, Scene.CollidersOn (player.leftKickColliders) + Scene.CollidersOn (player.rightKickColliders));
 		Assert.Equal ("Attack", player.players [0].GetComponent<Animator> ().state);
 		AcrossDelay (scene, 0, 1.5f, () => controller.enabled);
 		Assert.False (PlayerManager.IsJump);
-		Assert.Equal (0, On (player.leftKickColliders) + On (player.rightKickColliders));
+		Assert.Equal (0, Scene.CollidersOn (player.leftKickColliders) + Scene.CollidersOn (player.rightKickColliders));
 	}
 
 	[Fact]
@@ -233,14 +233,14 @@ public class PlayerManagerTests {
 		scene.player.RobotKick (3);
 		Assert.Equal ("SpecialAttack", scene.player.players [1].GetComponent<Animator> ().state);
 		Assert.True (GlobalGameHandler.isSpecialAttackNinja);
-		AcrossDelay (scene, 0, 0.8f, () => On (scene.player.punchColliders) == 5);
+		AcrossDelay (scene, 0, 0.8f, () => Scene.CollidersOn (scene.player.punchColliders) == 5);
 
 		scene = new Scene (0);
 		scene.player.RobotKick (3);
 		Assert.Equal ("SpecialAttack", scene.player.players [0].GetComponent<Animator> ().state);
 		Assert.False (GlobalGameHandler.isSpecialAttackNinja);
 		scene.Run (1);
-		Assert.Equal (0, On (scene.player.punchColliders));
+		Assert.Equal (0, Scene.CollidersOn (scene.player.punchColliders));
 	}
 
 	[Fact]
@@ -291,10 +291,5 @@ public class PlayerManagerTests {
 	{
 		BuutonFunctionHandler.CarObject = scene.car;
 		RCCCarChange.selectScreen = true;
-	}
-
-	static int On (GameObject[] colliders)
-	{
-		return Array.FindAll (colliders, c => c.GetComponent<BoxCollider> ().enabled).Length;
 	}
 }

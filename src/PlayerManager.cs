@@ -133,10 +133,10 @@ public class PlayerManager : MonoBehaviour {
 		if (IsJump) {
 			// Adds 10 units per second of upward motion in the target's local up axis while IsJump
 			// is set; at 60 fps that is about 0.17 units per frame.
-			moveDirection = transform.TransformDirection (Vector3.up) *10f;        //multiply 10 to give it dangling effect
+			moveDirection = Target.transform.TransformDirection (Vector3.up) *10f;        //multiply 10 to give it dangling effect
 
 			// Move Action base don direction
-			Target.GetComponent<CharacterController>().Move(moveDirection * Time.deltaTime);
+			Target.transform.position += moveDirection * Time.deltaTime;
 		}
 
 		//if levelpause is false and game state is in game start
@@ -147,10 +147,10 @@ public class PlayerManager : MonoBehaviour {
 			TargetRotation = Target.transform.rotation;
 
 			//on key down T transform function will be called
-			if(Input.GetKeyDown(KeyCode.T))
+			if(Input.GetKeyDown(KeyCode.T) && Target != Transformer)
 			{
-				// T starts the transformation with no cooldown, so pressing it again during the 8
-				// second sequence starts another one.
+				// T is ignored while the transformer has the player, so the 8 second sequence is
+				// not started again before it ends.
 				RobotTransformation();
 			}
 			//updating health bar by comparing its values with damange of robot
@@ -224,7 +224,8 @@ public class PlayerManager : MonoBehaviour {
 							///enabling car control
 					BuutonFunctionHandler.CarObject.GetComponent<RCCCarControllerV2>().canControl = true;
 					//Turning engine
-					BuutonFunctionHandler.CarObject.GetComponent<RCCCarControllerV2>().KillOrStartEngine();
+					if(!BuutonFunctionHandler.CarObject.GetComponent<RCCCarControllerV2>().engineRunning)
+						BuutonFunctionHandler.CarObject.GetComponent<RCCCarControllerV2>().KillOrStartEngine();
 					}catch{}
 					// Player cant control robot
 					if(GlobalGameHandler.LevelSuccessFlag || GlobalGameHandler.LevelOverFlag || GlobalGameHandler.LevelTimesUpFlag)
@@ -315,7 +316,7 @@ public class PlayerManager : MonoBehaviour {
 			// The CharacterController stays disabled until waitforKick1 enables it again after 1.5
 			// seconds.
 			Target.GetComponent<CharacterController> ().enabled = false;
-			Target.GetComponent<CharacterController> ().Move (new Vector3 (transform.position.x, 10, transform.position.z + 0.05f));
+			Target.transform.position += new Vector3 (0, 10, 0.05f);
 			// The jump attack turns on all left and right kick colliders at once, so hits can land
 			// for the whole jump.
 			leftKickColliders [0].GetComponent<BoxCollider> ().enabled = true;
@@ -382,13 +383,13 @@ public class PlayerManager : MonoBehaviour {
 	IEnumerator  waitforKick1(float i)
 	{
 		yield return new WaitForSeconds (i);
-		// Ends every action: turns the buttons back on, enables the controller and turns off all
-		// attack colliders.
+		// Ends every action: turns the buttons back on, enables the chosen robot's controller, even
+		// if a transformation has begun since, and turns off all attack colliders.
 		IsJump = false;								// set the falling flag to false
 		Kick.interactable = true;
 		Punch.interactable = true;
 		jump.interactable = true;
-		Target.GetComponent<CharacterController> ().enabled = true;
+		players [GlobalGameHandler.playerNo].GetComponent<CharacterController> ().enabled = true;
 		punchColliders [0].GetComponent<BoxCollider> ().enabled = false;
 		punchColliders [1].GetComponent<BoxCollider> ().enabled = false;
 		punchColliders [2].GetComponent<BoxCollider> ().enabled = false;

@@ -129,6 +129,7 @@ public class PlayerManagerTests {
 		player.carSittingButton.SetActive (true);
 		scene.Frame ();
 		Assert.True (player.carSittingButton.activeSelf);
+		Assert.True (scene.car.GetComponent<RCCCarControllerV2> ().engineRunning);
 	}
 
 	[Fact]
@@ -211,19 +212,30 @@ public class PlayerManagerTests {
 	}
 
 	[Fact]
-	public void JumpTurnsTheControllerOffAndEveryKickColliderOnForOneAndAHalfSeconds ()
+	public void JumpLiftsTheRobotWithItsControllerOffAndEveryKickColliderOnForOneAndAHalfSeconds ()
 	{
 		Scene scene = new Scene (0);
 		PlayerManager player = scene.player;
 		CharacterController controller = player.players [0].GetComponent<CharacterController> ();
 		player.RobotKick (2);
 		Assert.False (controller.enabled);
+		Assert.Equal (new Vector3 (0, 10, 0.05f), controller.transform.position);
 		Assert.True (PlayerManager.IsJump);
 		Assert.Equal (10, Scene.CollidersOn (player.leftKickColliders) + Scene.CollidersOn (player.rightKickColliders));
 		Assert.Equal ("Attack", player.players [0].GetComponent<Animator> ().state);
 		AcrossDelay (scene, 0, 1.5f, () => controller.enabled);
 		Assert.False (PlayerManager.IsJump);
+		Assert.Equal (25, controller.transform.position.y, 0);
 		Assert.Equal (0, Scene.CollidersOn (player.leftKickColliders) + Scene.CollidersOn (player.rightKickColliders));
+
+		// A transformation begun during the jump still ends it on the robot
+		scene = new Scene (0);
+		controller = scene.player.players [0].GetComponent<CharacterController> ();
+		scene.player.RobotKick (2);
+		Input.Press (KeyCode.T);
+		scene.Run (1.6f);
+		Assert.True (controller.enabled);
+		Assert.Equal (0, Scene.CollidersOn (scene.player.leftKickColliders));
 	}
 
 	[Fact]

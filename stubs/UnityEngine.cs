@@ -160,11 +160,6 @@ namespace UnityEngine {
 	}
 
 	public class CharacterController : Collider {
-		// A disabled controller does not move
-		public void Move (Vector3 motion) {
-			if (enabled)
-				transform.position = transform.position + motion;
-		}
 	}
 
 	public class Texture : Object {
